@@ -25,6 +25,11 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Common
             _canExecute = canExecute;
         }
 
+        public RelayCommand(Action execute, Predicate<object> canExecute)
+            : this(parameter => execute(), canExecute)
+        {
+        }
+
         [System.Diagnostics.DebuggerStepThrough]
         public bool CanExecute(object parameter)
         {

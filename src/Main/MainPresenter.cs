@@ -26,7 +26,6 @@ using System.Globalization;
 using Microsoft.Practices.ServiceLocation;
 using JaldeMex.Automation.SoMachineBasic.Business.Controllers.ModuleCommissioning.Connection.ViewModel;
 using JaldeMex.Automation.SoMachineBasic.Common.CommonCore.UndoRedo;
-using JaldeMex.Automation.SoMachineBasic.Business.Services.HardwareTree;
 using JaldeMex.Automation.SoMachineBasic.Entities.PLCObjects.DeviceEntities;
 using JaldeMex.Automation.SoMachineBasic.Common.CommonCore.Log;
 using System.ComponentModel;
@@ -1079,36 +1078,36 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Main
         /// baseTooltip must contain a {0} placeholder. For None or an unlisted type the tooltip is
         /// empty.
         /// </summary>
-        string TooltipCommon(string baseTooltip, CopyService.CopyType action)
+        string TooltipCommon(string baseTooltip, CopyType action)
         {
             string tooltipToDisplay = string.Empty;
             switch (action)
             {
-                case CopyService.CopyType.None:
+                case CopyType.None:
                     tooltipToDisplay = string.Empty;
                     break;
-                case CopyService.CopyType.Il:
+                case CopyType.Il:
                     tooltipToDisplay = string.Format(baseTooltip, LocalizationResources.IlLine);
                     break;
-                case CopyService.CopyType.Ladder:
+                case CopyType.Ladder:
                     tooltipToDisplay = string.Format(baseTooltip, LocalizationResources.LadderElement);
                     break;
-                case CopyService.CopyType.Rung:
+                case CopyType.Rung:
                     tooltipToDisplay = string.Format(baseTooltip, LocalizationResources.Rung);
                     break;
-                case CopyService.CopyType.Rungs:
+                case CopyType.Rungs:
                     tooltipToDisplay = string.Format(baseTooltip, LocalizationResources.Rungs);
                     break;
-                case CopyService.CopyType.Pou:
+                case CopyType.Pou:
                     tooltipToDisplay = string.Format(baseTooltip, LocalizationResources.Pou);
                     break;
-                case CopyService.CopyType.Pous:
+                case CopyType.Pous:
                     tooltipToDisplay = string.Format(baseTooltip, LocalizationResources.Pous);
                     break;
-                case CopyService.CopyType.TransitionGrafcet:
+                case CopyType.TransitionGrafcet:
                     tooltipToDisplay = string.Format(baseTooltip, LocalizationResources.TransitionRung);
                     break;
-                case CopyService.CopyType.Grafcet:
+                case CopyType.Grafcet:
                     tooltipToDisplay = string.Format(baseTooltip, LocalizationResources.GrafcetElement);
                     break;
                 default:

@@ -10,8 +10,6 @@ using System.ComponentModel;
 using System.Windows.Input;
 using JaldeMex.Automation.SoMachineBasic.UI.Presenters.Events.Connection;
 using Diag = System.Diagnostics;
-using JaldeMex.Automation.SoMachineBasic.UI.Presenters.Common.Dialog;
-using JaldeMex.CustomerSoftware.Pace.ShellToolkit.ViewModel;
 
 namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.SharedPresenters
 {

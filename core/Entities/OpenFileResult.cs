@@ -1,0 +1,9 @@
+namespace JaldeMex.Automation.SoMachineBasic.Entities
+{
+    public enum OpenFileResult
+    {
+        Success,
+        Failure,
+        Canceled
+    }
+}
