@@ -7,6 +7,7 @@ using JaldeMex.Automation.SoMachineBasic.Business.Controllers.ModuleProgramWorks
 using JaldeMex.Automation.SoMachineBasic.Business.DataModel;
 using JaldeMex.Automation.SoMachineBasic.Entities.PLCObjects.ProjectEntities;
 using JaldeMex.Automation.SoMachineBasic.UI;
+using JaldeMex.Automation.SoMachineBasic.UI.Presenters.Common;
 using JaldeMex.Automation.SoMachineBasic.UI.Presenters.Main;
 using JaldeMex.Automation.SoMachineBasic.UI.Presenters.SharedPresenters;
 using Microsoft.Practices.ServiceLocation;
@@ -57,6 +58,17 @@ namespace Tests
             foreach (var rung in rungs)
                 Presenter.CurrentProject.Program.Add(new RungEntity { InstructionList = rung });
             Workspace.SelectedRung = rungs.Length > 0 ? Presenter.CurrentProject.Program[0] : null;
+        }
+
+        /// <summary>
+        /// What the Copy and Paste handlers of MainPresenter do.
+        /// </summary>
+        protected static void CopyAndPaste()
+        {
+            foreach (var copyService in CopyManager.AvailableCopyServices())
+                copyService.Copy();
+            foreach (var copyService in CopyManager.AvailablePasteServices())
+                copyService.Paste();
         }
 
         protected static Plc Attach(List<Plc> list, string name, string ipAddress = null)
