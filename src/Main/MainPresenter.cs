@@ -120,9 +120,7 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Main
 
 
             _closingTimer = new DispatcherTimer();
-            // TimeSpan(long) counts 100-nanosecond ticks, so 5000 gives an interval of 0.5 ms, not
-            // 5000 ms. The timer fires on the first dispatcher pass after Start.
-            _closingTimer.Interval = new TimeSpan(CONNECTIONCLOSINGTIMEOUT);
+            _closingTimer.Interval = TimeSpan.FromMilliseconds(CONNECTIONCLOSINGTIMEOUT);
             _closingTimer.Tick += ClosingTimerOnElapsed;
 
 
