@@ -32,9 +32,9 @@ namespace JaldeMex.Automation.SoMachineBasic.Business.Controllers.ModuleCommissi
         public static bool IsIpAddress(object text)
         {
             var address = text as string;
+            var parts = address == null ? new string[0] : address.Split('.');
             byte part;
-            return address != null && address.Split('.').Length == 4
-                && address.Split('.').All(p => byte.TryParse(p, NumberStyles.None, CultureInfo.InvariantCulture, out part));
+            return parts.Length == 4 && parts.All(p => byte.TryParse(p, NumberStyles.None, CultureInfo.InvariantCulture, out part));
         }
 
         public bool RefreshRemoteIpCommandCanExecute(object parameter)
