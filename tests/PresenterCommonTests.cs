@@ -24,7 +24,8 @@ namespace Tests
             System.Action<NewProjectEventArgs> first = e => deliveries[0]++;
             System.Action<NewProjectEventArgs> second = e => deliveries[1]++;
             System.Action<NewProjectEventArgs> third = e => deliveries[2]++;
-            Assert.NotNull(PresenterHelper.Suscribe<NewProjectEvent, NewProjectEventArgs>(first, ThreadOption.PublisherThread));
+            var firstToken = PresenterHelper.Suscribe<NewProjectEvent, NewProjectEventArgs>(first, ThreadOption.PublisherThread);
+            Assert.NotNull(firstToken);
             Assert.Null(PresenterHelper.Suscribe<NewProjectEvent, NewProjectEventArgs>(first, ThreadOption.PublisherThread));
             var token = PresenterHelper.Suscribe<NewProjectEvent, NewProjectEventArgs>(second, ThreadOption.PublisherThread);
             PresenterHelper.Suscribe<NewProjectEvent, NewProjectEventArgs>(third, ThreadOption.PublisherThread);
@@ -33,12 +34,16 @@ namespace Tests
 
             PresenterHelper.Unsuscribe<NewProjectEvent, NewProjectEventArgs>(first);
             PresenterHelper.Unsuscribe(token);
+            PresenterHelper.Unsuscribe(firstToken);
             Publish();
             Assert.Equal(new[] { 1, 1, 2 }, deliveries);
 
             PresenterHelper.Clear();
             Publish();
             Assert.Equal(new[] { 1, 1, 2 }, deliveries);
+            Assert.NotNull(PresenterHelper.Suscribe<NewProjectEvent, NewProjectEventArgs>(third, ThreadOption.PublisherThread));
+            Publish();
+            Assert.Equal(new[] { 1, 1, 3 }, deliveries);
         }
 
         private class CopyService : ICopyService

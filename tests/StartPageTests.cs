@@ -35,6 +35,8 @@ namespace Tests
         [Fact]
         public void TheShippedTemplateOpensAsANewProject()
         {
+            Presenter.OpenSelectedTemplateCommand.Execute(null);
+            Assert.Null(Presenter.CurrentProject);
             Presenter.SelectedTemplate = Presenter.ApplicationStartViewModel.TemplatesViewModel.Templates.Single(t => t.Name == "Blinker");
             Assert.True(Presenter.OpenSelectedAssociatedFilesCommand.CanExecute(null));
             Assert.False(Presenter.OpenSelectedTemplateHelpCommand.CanExecute(null));

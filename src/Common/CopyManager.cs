@@ -106,8 +106,12 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Common
         {
             // "Highest" means the largest underlying CopyType value. When no service can copy,
             // None is returned.
-            var copyService = CopyServices.Where(c => c.CanCopy()).OrderByDescending(c => c.GetHighestCopyType).
-                FirstOrDefault();
+            ICopyService copyService;
+            lock (ThisLock)
+            {
+                copyService = CopyServices.Where(c => c.CanCopy()).OrderByDescending(c => c.GetHighestCopyType).
+                    FirstOrDefault();
+            }
             if (copyService != null)
             {
                 return copyService.GetHighestCopyType;
@@ -122,8 +126,12 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Common
         /// <returns> The Cut Type <see cref="CopyType" />. </returns>
         public static CopyType GetHighestCutType()
         {
-            var copyService = CopyServices.Where(c => c.CanCut()).OrderByDescending(c => c.GetHighestCutType).
-                FirstOrDefault();
+            ICopyService copyService;
+            lock (ThisLock)
+            {
+                copyService = CopyServices.Where(c => c.CanCut()).OrderByDescending(c => c.GetHighestCutType).
+                    FirstOrDefault();
+            }
             if (copyService != null)
             {
                 return copyService.GetHighestCutType;
@@ -138,8 +146,12 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Common
         /// <returns> The Paste Type <see cref="CopyType" />. </returns>
         public static CopyType GetHighestPasteType()
         {
-            var copyService = CopyServices.Where(c => c.CanPaste()).OrderByDescending(c => c.GetHighestPasteType).
-                FirstOrDefault();
+            ICopyService copyService;
+            lock (ThisLock)
+            {
+                copyService = CopyServices.Where(c => c.CanPaste()).OrderByDescending(c => c.GetHighestPasteType).
+                    FirstOrDefault();
+            }
             if (copyService != null)
             {
                 return copyService.GetHighestPasteType;

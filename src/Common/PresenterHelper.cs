@@ -149,20 +149,23 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Common
             // dropped after the token is disposed.
             var key = EventRegistered.FirstOrDefault(p => p.Value == subscriptionToken).Key;
             subscriptionToken.Dispose();
-            EventRegistered.Remove(key);
+            if (key != null)
+                EventRegistered.Remove(key);
         }
 
         public static void Clear()
         {
             var eventAggregator = EventAggregator;
-            // Disposing a token ends its subscription. Nothing happens when the aggregator cannot
-            // be resolved or no subscriptions exist.
+            // Disposing a token ends its subscription, and the registry is emptied so the same
+            // callbacks can subscribe again. Nothing happens when the aggregator cannot be
+            // resolved or no subscriptions exist.
             if ((eventAggregator != null) && (EventRegistered != null) && (EventRegistered.Count > 0))
             {
                 foreach (var entry in EventRegistered)
                 {
                     entry.Value.Dispose();
                 }
+                EventRegistered.Clear();
             }
         }
     }

@@ -95,9 +95,9 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Main
                                                                                                 {
                                                                                                     // The saved value drives the property-change
                                                                                                     // subscription, while SelectedDevice is set from the
-                                                                                                    // same value so the view and the subscription agree.
+                                                                                                    // controller so the simulator can be shown selected too.
                                                                                                     SavedSelected = ConnectionPresenter.Instance.ConnectionDevicesController.SelectedDevice;
-                                                                                                    SelectedDevice = SavedSelected;//Je l'expose tel quel pour que la vue puisse aller récupérer la version actualisee dans la liste des devices que j'offre
+                                                                                                    SelectedDevice = ConnectionPresenter.Instance.ConnectionDevicesController.SelectedDevice;//Je l'expose tel quel pour que la vue puisse aller récupérer la version actualisee dans la liste des devices que j'offre
                                                                                                 }
                                                                                                 else if ((e.PropertyName == "FilteredEthernetDevices") || (e.PropertyName == "FilteredLocalDevices"))//Appel asynchrone que l'on attribue au main thread UI
                                                                                                 {
@@ -142,7 +142,7 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Main
             // Clearing the bound collection can reset the view's selection, so the selection is
             // read again from the controller afterwards.
             SavedSelected = ConnectionPresenter.Instance.ConnectionDevicesController.SelectedDevice;
-            SelectedDevice = SavedSelected;
+            SelectedDevice = ConnectionPresenter.Instance.ConnectionDevicesController.SelectedDevice;
         }
 
         private const int CONNECTIONCLOSINGTIMEOUT = 5000;
@@ -336,16 +336,18 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Main
         public void OpenExecute(object sender, ExecutedRoutedEventArgs e)
         {
             OpenExecute(e == null ? null : e.Parameter);
-            // Every open path republishes the PLC configuration so the hardware tree and the
-            // serial line view reload for the loaded project.
-            PublishConfigurationChange(CurrentProject.HardwareConfiguration.Plc.Cpu);
+            // Every open path that leaves a project republishes the PLC configuration so the
+            // hardware tree and the serial line view reload for the loaded project.
+            if (CurrentProject != null)
+                PublishConfigurationChange(CurrentProject.HardwareConfiguration.Plc.Cpu);
         }
 
 
         public void OpenSelectedTemplateExecute(object sender)
         {
             OpenSelectedTemplate();
-            PublishConfigurationChange(CurrentProject.HardwareConfiguration.Plc.Cpu);
+            if (CurrentProject != null)
+                PublishConfigurationChange(CurrentProject.HardwareConfiguration.Plc.Cpu);
         }
         #endregion
 
