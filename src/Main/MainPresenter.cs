@@ -51,11 +51,10 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Main
                     _savedSelected.PropertyChanged -= SelectedDevicePropertyChanged;
 
                 //  The simu device stays always up at the second position so we do NOT use it (as it adds entry only when activated)
-                var deviceAdded = value;
                 // Reference comparison against the simulator view model. Choosing the simulator
                 // clears the saved selection, so its PropertyChanged events are never observed
                 // here.
-                if (deviceAdded != ConnectionPresenter.Instance.SimulatorCpuViewModel)
+                if (value != ConnectionPresenter.Instance.SimulatorCpuViewModel)
                     _savedSelected = value;
                 else
                     _savedSelected = null;
@@ -798,8 +797,7 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Main
                 {
                     // Pending edits in the current view are offered for applying before
                     // connecting, so the compiled program includes them.
-                    var changesApplied = AttachedView.CanApplyChangesInTheCurrentView();
-                    if (changesApplied)
+                    if (AttachedView.CanApplyChangesInTheCurrentView())
                         AttachedView.AskApplyChangesInTheCurrentView();
                 }
                 ConnectionPresenterAccess.ConnectAndCompileCommand.Execute(param);
@@ -868,8 +866,7 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.Main
                 {
                     // As with connect, pending edits are offered for applying before the simulator
                     // starts.
-                    var changesApplied = AttachedView.CanApplyChangesInTheCurrentView();
-                    if (changesApplied)
+                    if (AttachedView.CanApplyChangesInTheCurrentView())
                         AttachedView.AskApplyChangesInTheCurrentView();
                 }
                 ConnectionPresenterAccess.LaunchSimulatorCommand.Execute(param);

@@ -59,7 +59,7 @@ namespace JaldeMex.Automation.SoMachineBasic.UI.Presenters.SharedPresenters
             // UIThread delivery lets the device-change handler touch bound state without
             // marshalling; the subscription lasts as long as the singleton.
             PresenterHelper.Suscribe<SelectedDeviceChangeEvent, SelectedDeviceChangeEventArgs>(OnDeviceChanged, ThreadOption.UIThread);
-            ((INotifyPropertyChanged)ApplicationContext).PropertyChanged += ApplicationContextOnPropertyChanged;
+            ApplicationContext.PropertyChanged += ApplicationContextOnPropertyChanged;
         }
 
         /// <summary>
