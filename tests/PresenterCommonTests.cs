@@ -44,6 +44,7 @@ namespace Tests
             Assert.NotNull(PresenterHelper.Suscribe<NewProjectEvent, NewProjectEventArgs>(third, ThreadOption.PublisherThread));
             Publish();
             Assert.Equal(new[] { 1, 1, 3 }, deliveries);
+            PresenterHelper.Unsuscribe<NewProjectEvent, NewProjectEventArgs>(third);
         }
 
         private class CopyService : ICopyService
